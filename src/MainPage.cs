@@ -98,7 +98,7 @@ namespace App
                 return;
 
             contentLoaded = true;
-            LoadComponent(this, new System.Uri(StringPool.ReadPackedString(402), System.UriKind.Relative));
+            Application.LoadComponent(this, new System.Uri(StringPool.ReadPackedString(402), System.UriKind.Relative));
 
             ContentGrid = (Grid) FindName(StringPool.ReadPackedString(64));
             FooterRow = (RowDefinition) FindName(StringPool.ReadPackedString(451));

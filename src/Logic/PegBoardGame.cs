@@ -452,6 +452,10 @@ namespace App
                         {
                             cell.SetCurrent();
                         }
+                        else if (markValue != MarkFree)
+                        {
+                            cell.SetVisited();
+                        }
                         else
                         {
                             cell.SetFree();

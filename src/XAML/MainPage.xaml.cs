@@ -420,10 +420,10 @@ while(!sr.EndOfStream)
 {
 text.Add(sr.ReadLine());
 }
-                        selectedLevel = TextHelper.ExtractKey(text, "tokens", "=", "\r",true);
-                        selectedCategory = TextHelper.ExtractKey(text, "SelectCollection", "=", "\r",true);
+                        selectedLevel = TextHelper.ExtractKey(text, "level", "=", "\r",true);
+                        selectedCategory = TextHelper.ExtractKey(text, "collection", "=", "\r",true);
                         selectedGroup = TextHelper.ExtractKey(text, "select", "=", "\r",true);
-                        nextLevel = TextHelper.ExtractKey(text, "SelectLevel", "=", "\r",true);
+                        nextLevel = TextHelper.ExtractKey(text, "tokens", "=", "\r",true);
                         if (selectedLevel != "" && selectedCategory != null && selectedGroup != null)
                         {
                             if (boardView != null)

@@ -1,14 +1,12 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.IO.IsolatedStorage;
 using System.Resources;
 using System.Text;
-using Microsoft.Devices;
 
 
 namespace App
@@ -75,6 +73,9 @@ namespace App
         // back: -1, first: 0, second: 1
         public int front;
 
+        public double TranslationX;
+        public double TranslationY;
+
         public SpinnerBase()
             : base()
         {
@@ -122,6 +123,80 @@ namespace App
         DoubleAnimation blackRoatate;
         public int eatenEnlargeEnabled;
         double currW;
+
+        // the knight's tour: Kind -1 not a cell, 0 normal, 1 finish; Mark 0 free, 1 visited, 2 current
+        private int kind;
+        private int ownKind;
+        public int Mark;
+        public int Status;
+
+        public int Row
+        {
+            get { return pillarPosition; }
+        }
+
+        public int Column
+        {
+            get { return rowPosition; }
+        }
+
+        public int Kind
+        {
+            get { return kind; }
+            set
+            {
+                kind = value;
+                paintState();
+            }
+        }
+
+        public void SetKind(int value)
+        {
+            ownKind = value;
+            Kind = value;
+        }
+
+        public void SetNotCell()
+        {
+            SetKind(-1);
+        }
+
+        public void SetFree()
+        {
+            Mark = 0;
+            paintState();
+        }
+
+        // a finish square that the knight leaves counts no more as the finish
+        public void SetVisited()
+        {
+            Mark = 1;
+            if (kind == 1)
+            {
+                kind = 0;
+            }
+            paintState();
+        }
+
+        public void SetCurrent()
+        {
+            Mark = 2;
+            kind = ownKind;
+            paintState();
+        }
+
+        public void ResetStatus()
+        {
+            Status = 0;
+        }
+
+        void paintState()
+        {
+            Visibility = kind == -1 ? Visibility.Collapsed : Visibility.Visible;
+            front = kind == 1 ? 1 : (Mark == 0 ? -1 : 0);
+            lastEquippedFront = Mark == 2 ? 2 : 0;
+            paintRelativeToEquippedFront();
+        }
 
         public ProgressSpinner(int pp, int rp)
         {

@@ -3,7 +3,6 @@ using System.Text;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
@@ -85,7 +84,7 @@ namespace App
 					if (current is SpinnerBase)
 					{
 						SpinnerBase cell = current as SpinnerBase;
-						cell.ClearGrid();
+						cell.resetObjectReferences();
 					}
 				}
 				this.grid.Children.Clear();
@@ -223,7 +222,7 @@ namespace App
 				if (uIElement is SpinnerBase)
 				{
 					SpinnerBase cell = uIElement as SpinnerBase;
-					cell.SetSize(num5);
+					cell.setSize(num5);
 				}
 			}
 		}
@@ -237,7 +236,7 @@ namespace App
 					if (current is SpinnerBase)
 					{
 						SpinnerBase cell = current as SpinnerBase;
-						cell.Refresh();
+						cell.paintRelativeToEquippedFront();
 					}
 				}
 			}

@@ -5,7 +5,6 @@ using System.Windows.Resources;
 using System.Windows.Controls;
 using System.Threading;
 using System.IO.IsolatedStorage;
-using System.Windows.Documents;
 using System.Text;
 
 namespace App

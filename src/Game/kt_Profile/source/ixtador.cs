@@ -3,7 +3,6 @@ using System.Text;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using Microsoft.Xna.Framework;
 
 namespace App

@@ -52,6 +52,10 @@ namespace App {
             }
         }
 
+        public ImageSource LoadImage(string path) {
+            return GetImage(path);
+        }
+
         public void SetImage(string path, BitmapImage bitmapImage) {
             ImageEntry search = new ImageEntry(path, true);
             int ind = ImagesArray.BinarySearch(search);
