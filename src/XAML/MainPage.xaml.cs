@@ -821,6 +821,7 @@ boardView.Pause = false;
             if (helpBorder != null)
             {
                 RemoveHelp();
+                e.Cancel = true;
                 return;
             }
             if (tileMenu != null)
