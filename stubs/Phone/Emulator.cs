@@ -158,7 +158,7 @@ namespace PhoneStub
                 else
                 {
                     quiet++;
-                    Thread.Sleep(10);
+                    Thread.Sleep(20);
                 }
             }
         }
