@@ -41,6 +41,7 @@ namespace App
         private void Application_Deactivated(object sender, Microsoft.Phone.Shell.DeactivatedEventArgs e)
         {
             MainPage2.SaveState();
+            AppState.SaveState();
         }
 
         private void Application_Closing(object sender, Microsoft.Phone.Shell.ClosingEventArgs e)

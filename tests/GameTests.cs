@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.IO.IsolatedStorage;
 using System.Linq;
 using PhoneHost;
 using Xunit;
@@ -198,6 +200,32 @@ public class GameTests : IDisposable
         screen = Run(Tour.Skip(2).ToArray());
         Assert.Contains("Solved in 12 moves", screen);
         Assert.Contains("opacity=0.8", Cell(Run("tap Solved in 12 moves"), "2x3"));
+    }
+
+    [Fact]
+    public void ASavedNextLevelThatTheLevelsLackGivesTheFirstLevel()
+    {
+        Run(Tour[0]);
+        Run("quit");
+        using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
+        {
+            string saved;
+            using (StreamReader reader = new StreamReader(store.OpenFile("cur1.txt", FileMode.Open)))
+            {
+                saved = reader.ReadToEnd();
+            }
+            using (StreamWriter writer = new StreamWriter(store.CreateFile("cur1.txt")))
+            {
+                writer.Write(saved.Replace("tokens=1\r", "tokens=bonus\r"));
+            }
+        }
+        phone = PhoneSession.Start();
+        Run(Tour.Skip(1).ToArray());
+        string screen = Run("tap Solved in 12 moves");
+        Assert.DoesNotContain("unhandled exception", screen);
+        Assert.Contains("Grid rows=Auto(x3) cols=Auto(x4)", screen);
+        Assert.DoesNotContain("monkey_normal.png", screen);
+        Assert.DoesNotContain("TextBlock \"7\"", Run("bar levels"));
     }
 
     [Fact]

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
+using System.IO.IsolatedStorage;
 using App;
 using Xunit;
 
 // The knight's-tour rules that PegBoardGame holds, on levels that MenuTree loads from the app's level data and
-// BoardView lays out, tapped as BoardView taps them; and the level-file readers they rest on.
+// BoardView lays out, tapped as BoardView taps them; the level-file readers they rest on, the records' order and the error log.
 public class RulesTests
 {
     static RulesTests()
@@ -122,6 +123,29 @@ public class RulesTests
         Assert.Equal(-1, TextHelper.ExtractNumber("launch=1\rversion=x\r", "version", "=", "\r", -1, 0));
         Assert.Equal("de-DE", TextHelper.ExtractString("name.de-DE=Springer", "name", ".", "="));
         Assert.Equal("Springer", TextHelper.ExtractString("name.de-DE=Springer", "name", "=", "\r"));
+    }
+
+    [Fact]
+    public void RecordsSortByTheNumberOfTheirLevel()
+    {
+        List<DefaultPuzzleRecord> records = new List<DefaultPuzzleRecord>();
+        foreach (int level in new int[] { 10, 2, 1 })
+        {
+            DefaultPuzzleRecord record = new DefaultPuzzleRecord();
+            record.SetLevel(level);
+            records.Add(record);
+        }
+        records.Sort();
+        Assert.Equal(2, records[1].Level);
+    }
+
+    [Fact]
+    public void TheErrorLogKeepsEachEntryAfterTheOnesBefore()
+    {
+        IsolatedStorageFile.GetUserStoreForApplication().DeleteFile(LogFile.LogFileName);
+        LogFile.LogException("first entry");
+        LogFile.LogException("second");
+        Assert.Equal("first entry\nsecond\n", LogFile.ReadLog());
     }
 
     [Fact]

@@ -23,6 +23,8 @@ namespace App
             this.timer.Tick += new EventHandler(this.Timer_Tick);
             this.Populate();
             this.timer.Start();
+            this.Loaded += (sender, e) => this.timer.Start();
+            this.Unloaded += (sender, e) => this.timer.Stop();
             Background = new SolidColorBrush(Colors.Transparent);
         }
         static double minChannel = 16.0;

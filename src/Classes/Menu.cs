@@ -44,7 +44,7 @@ namespace App {
         public event TileTappedHandler TileTapped;
         public void ScrollToItem(int i) {
             int numColumns = (int)(Scroller.Width / TilePanel.ItemWidth);
-            int numRows = (numColumns > 1 ? i / numColumns : 1);
+            int numRows = (numColumns > 1 ? i / numColumns : i);
             Scroller.ScrollToVerticalOffset(TilePanel.ItemHeight * (numRows-1));
         }
         public void AddTile(MenuTile t) {

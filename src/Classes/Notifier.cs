@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Media;
@@ -22,7 +23,11 @@ namespace App
             {
                 return;
             }
-            SoundEffectInstance sound = SoundEffect.FromStream(TitleContainer.OpenStream(name)).CreateInstance();
+            SoundEffectInstance sound;
+            using (Stream stream = TitleContainer.OpenStream(name))
+            {
+                sound = SoundEffect.FromStream(stream).CreateInstance();
+            }
             sound.Volume = volume < 0 ? 1f : Math.Min(volume, 1f);
             sound.IsLooped = loop;
             sound.Play();

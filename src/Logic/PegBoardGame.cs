@@ -377,6 +377,7 @@ namespace App
                 divisor = record.Divisor;
                 heightLimit = record.HeightLimit;
                 Initialize();
+                result = true;
             }
             return result;
         }
@@ -415,6 +416,7 @@ namespace App
             int columns = 0;
             int moveCount = 0;
             int historyCount = 0;
+            bool result = false;
             rows = TextHelper.GetIntValue( tags, StringPool.ReadPackedString(2621), StringPool.ReadPackedString(1196), StringPool.ReadPackedString(1199), 0, true );
             columns = TextHelper.GetIntValue( tags, StringPool.ReadPackedString(2632), StringPool.ReadPackedString(1196), StringPool.ReadPackedString(1199), 0, true );
             moveCount = TextHelper.GetIntValue( tags, StringPool.ReadPackedString(2643), StringPool.ReadPackedString(1196), StringPool.ReadPackedString(1199), -1, true );
@@ -476,8 +478,9 @@ namespace App
                 }
                 Initialize();
                 GetErrorCount();
+                result = true;
             }
-            return true;
+            return result;
         }
 	}
 }

@@ -396,10 +396,10 @@ namespace App
                 {
                     try
                     {
-                        IsolatedStorageFile.GetUserStoreForApplication().DeleteFile(StringPool.ReadPackedString(615));
-                        IsolatedStorageFile.GetUserStoreForApplication().DeleteFile("cur1.txt");
                         AppSettings2.ResetSettings();
                         AppSettings2.SaveSettings();
+                        IsolatedStorageFile.GetUserStoreForApplication().DeleteFile(StringPool.ReadPackedString(615));
+                        IsolatedStorageFile.GetUserStoreForApplication().DeleteFile("cur1.txt");
                     }
                     catch (Exception)
                     {
@@ -649,6 +649,11 @@ boardView.Pause = false;
         }
         private void ShowLoadedLevel()
         {
+            if (currentPuzzle == null)
+            {
+                StartFirstLevel();
+                return;
+            }
             nextLevel = currentPuzzle.GetStatusMessage();
             currentPuzzle.SetProgress(AppSettings2.firstLevel);
             gameGrid = boardView.BuildGrid(currentPuzzle);

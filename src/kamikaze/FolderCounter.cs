@@ -231,7 +231,7 @@ namespace App
             currW = frontRect.Width = size - 1;
             frontRect.Height = size - 1;
             frontRect.Margin = new Thickness(1, 1, 0, 0);
-            currW = frontRect.ActualHeight;
+            currW = frontRect.Height;
         }
 
         public override void resetObjectReferences()
@@ -402,6 +402,7 @@ namespace App
         {
             if (frontRect != null)
             {
+                blackSB.Stop();
                 frontRect.Width = currW;
                 frontRect.Height = currW;
                 frontRect.Margin = new Thickness(1, 1, 0, 0);

@@ -385,7 +385,10 @@ namespace App
                             {
                                 this.LoadMenuEntries(path2.Description);
                             }
-                            path = path2.Children[0];
+                            if (path2.Children.Count > 0)
+                            {
+                                path = path2.Children[0];
+                            }
                         }
                     }
                 }
@@ -396,7 +399,7 @@ namespace App
                 if (path == null)
                 {
                     MenuNode section = this.FindChildNode(category, subtitle);
-                    if (section != null)
+                    if (section != null && section.Children.Count == 0)
                     {
                         this.LoadMenuEntries(section.Description);
                         path = this.FindLeafNode(category, subtitle, name);

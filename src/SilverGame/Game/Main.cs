@@ -32,8 +32,8 @@ namespace App
 			IsolatedStorageExtensions.SetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3477), thirdOffset);
 			IsolatedStorageExtensions.SetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3490), fourthLevel);
 			IsolatedStorageExtensions.SetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3497), fifthLevel);
-			System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings.Save();
 			IsolatedStorageExtensions.SetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(544), thirdLevel);
+			System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings.Save();
 		}
 
 		public static void ResetSettings()
@@ -47,7 +47,7 @@ namespace App
 			secondLevel = 1;
 			thirdOffset = 0;
 			thirdLevel = 1;
-			secondFlag = 1;
+			secondFlag = 0;
 			fourthLevel = 2;
 			fifthLevel = 1;
 		}

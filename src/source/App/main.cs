@@ -87,7 +87,7 @@ namespace App
                 PuzzleRecordBase o1 = (PuzzleRecordBase)o;
                 string otherText = o1.GetLevelText();
                 string ownText = GetLevelText();
-                return otherText.CompareTo(ownText);
+                return Convert.ToInt32(otherText).CompareTo(Convert.ToInt32(ownText));
             }
             else
             {

@@ -10,7 +10,7 @@ namespace App
 
         private static void WriteLogFile(string s)
         {
-            using(IsolatedStorageFileStream file = IsolatedStorageFile.GetUserStoreForApplication().OpenFile(LogFile.LogFileName, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+            using(IsolatedStorageFileStream file = IsolatedStorageFile.GetUserStoreForApplication().OpenFile(LogFile.LogFileName, FileMode.Append, FileAccess.Write))
             {
                 using (StreamWriter writer = new StreamWriter(file))
                 {
@@ -31,7 +31,7 @@ namespace App
                     using (StreamReader reader = new StreamReader(file))
                     {
                         while (!reader.EndOfStream)
-                            log += reader.ReadLine();
+                            log += reader.ReadLine() + StringPool.ReadPackedString(2705);
                         reader.Close();
                     }
                     file.Close();
