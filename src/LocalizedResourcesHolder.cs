@@ -2,9 +2,9 @@ namespace App
 {
     public sealed class LocalizedResourcesHolder
     {
-        private static telvanor.AppResources localizedResources = new telvanor.AppResources();
+        private static AppResources localizedResources = new AppResources();
 
-        public telvanor.AppResources Localizedresources
+        public AppResources Localizedresources
         {
             get { return localizedResources; }
         }

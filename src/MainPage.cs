@@ -32,7 +32,7 @@ namespace App
             ApplicationBar.BackgroundColor = Color.FromArgb((byte) 255, (byte) 0, (byte) 0, (byte) 0);
             ApplicationBar.ForegroundColor = Color.FromArgb((byte) 255, (byte) 255, (byte) 255, (byte) 255);
 
-            AppInfoText.Text = System.String.Format(StringPool.ReadPackedString(555), telvanor.AppResources.PRGNAME, telvanor.AppResources.Letter, AppState.LaunchCount, AppState.ErrorCount, AppState.RetryCount, StringPool.ReadPackedString(606));
+            AppInfoText.Text = System.String.Format(StringPool.ReadPackedString(555), AppResources.PRGNAME, AppResources.Letter, AppState.LaunchCount, AppState.ErrorCount, AppState.RetryCount, StringPool.ReadPackedString(606));
         }
 
         private void ApplyOrientation(Microsoft.Phone.Controls.PageOrientation orientation)

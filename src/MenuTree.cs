@@ -371,7 +371,7 @@ namespace App
         public LevelResult FindTarget(string category, string subtitle, string name)
         {
             MenuNode path = null;
-            if (((name == null) || (name.Length == 0)) || (name == telvanor.AppResources.RANDOM))
+            if (((name == null) || (name.Length == 0)) || (name == AppResources.RANDOM))
             {
                 MenuNode path2 = this.FindNode(category);
                 if (path2 != null)

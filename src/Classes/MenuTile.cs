@@ -37,7 +37,7 @@ namespace App {
                     return "";
                 }
                 var s = new System.Text.StringBuilder();
-                s.AppendFormat(telvanor.AppResources.SOLVED, _meta.NumericValue);
+                s.AppendFormat(AppResources.SOLVED, _meta.NumericValue);
                 return s.ToString();
             }
         }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using telvanor;
 using System;
 using System.Text;
 namespace App

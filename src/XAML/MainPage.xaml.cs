@@ -10,7 +10,6 @@ using System.IO;
 using System.Threading;
 using System.Globalization;
 using System.Text;
-using telvanor;
 using System.Collections.Generic;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
