@@ -99,8 +99,8 @@ namespace App
 			this.grid = new Grid();
 			this.grid.Background = new SolidColorBrush(Color.FromArgb(0, 0, 0, 0));
 			board.IsValid();
-			int num = board.GetScore();
-			int num2 = board.GetMoves();
+			int num = board.GetRowCount();
+			int num2 = board.GetColumnCount();
 			this.grid.HorizontalAlignment = HorizontalAlignment.Center;
 			this.grid.VerticalAlignment = VerticalAlignment.Center;
 			for (int i = 0; i < num; i++)
@@ -120,7 +120,7 @@ namespace App
 				for (int j = 0; j < num2; j++)
 				{
 					StringBuilder nameBuilder = new StringBuilder();
-					SpinnerBase cell = board.CreateSlot(i, j);
+					SpinnerBase cell = board.GetCell(i, j);
 					nameBuilder.AppendFormat(StringPool.ReadPackedString(2152), i, j);
 					cell.Name = nameBuilder.ToString();
 					cell.ManipulationStarted += new EventHandler<ManipulationStartedEventArgs>(this.OnCellManipulationStarted);
@@ -159,7 +159,7 @@ namespace App
 								cell.TranslationY = e.TotalManipulation.Translation.Y;
 								if (this.level.IsReady())
 								{
-									int val = this.level.RankOf(cell);
+									int val = this.level.Tap(cell);
 									CellTappedEventArgs e2 = new CellTappedEventArgs(val, this.level);
 									this.CellTapped(this, e2);
 								}

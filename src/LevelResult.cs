@@ -11,59 +11,59 @@ public class LevelResult
 {
     public LevelResult()
     {
-        this.Win = StringPool.ReadPackedString(2167);
-        this.Lost = StringPool.ReadPackedString(2194);
+        this.WinSound = StringPool.ReadPackedString(2167);
+        this.LostSound = StringPool.ReadPackedString(2194);
         this.Message = StringPool.ReadPackedString(31);
         this.Stage = 0;
     }
-    protected int Score;
-    protected int Moves;
-    protected int MaxAttempts;
-    protected float Progress;
+    protected int RowCount;
+    protected int ColumnCount;
+    protected int MoveCount;
+    protected float Volume;
     public PuzzleRecordBase Opponent;
     protected int Stage;
-    private string winImage;
-    public string Win
+    private string winSound;
+    public string WinSound
     {
     get
     {
-    return (winImage);
+    return (winSound);
     }
     set
     {
-    winImage = value;
+    winSound = value;
     }
     }
-    protected string Hint;
+    protected string Name;
     protected string Title;
     protected string Message;
-    private string lostImage;
-    public string Lost
+    private string lostSound;
+    public string LostSound
     {
     get
     {
-    return (lostImage);
+    return (lostSound);
     }
     set
     {
-    lostImage = value;
+    lostSound = value;
     }
     }
-    public virtual int GetScore()
+    public virtual int GetRowCount()
     {
-    return (Score);
+    return (RowCount);
     }
-    public virtual int GetMoves()
+    public virtual int GetColumnCount()
     {
-    return (Moves);
+    return (ColumnCount);
     }
     public virtual string GetNote()
     {
     return ("");
     }
-    public virtual string GetHint()
+    public virtual string GetName()
     {
-    return (Hint);
+    return (Name);
     }
     public virtual string GetStatusMessage()
     {
@@ -77,13 +77,13 @@ public class LevelResult
     {
     return (Title);
     }
-    public virtual bool HasMoreSteps()
+    public virtual bool Undo()
     {
     return (false);
     }
-    public virtual void RunUntilDone()
+    public virtual void UndoAll()
     {
-    do { } while (HasMoreSteps());
+    do { } while (Undo());
     }
     public virtual bool IsLocked()
     {
@@ -97,15 +97,15 @@ public class LevelResult
     {
     return (false);
     }
-    public virtual int RankOf(SpinnerBase spinner)
+    public virtual int Tap(SpinnerBase spinner)
     {
     return (0);
     }
-    public virtual SpinnerBase CreateSlot(int row, int column)
+    public virtual SpinnerBase GetCell(int row, int column)
     {
     return (null);
     }
-    public virtual string GetDescription()
+    public virtual string Serialize()
     {
     return ("");
     }
@@ -113,11 +113,11 @@ public class LevelResult
     {
     return (true);
     }
-    public virtual bool CheckTags(System.Collections.Generic.List<string> tags)
+    public virtual bool Deserialize(System.Collections.Generic.List<string> tags)
     {
     return (false);
     }
-    public virtual bool CopyOpponent(PuzzleRecordBase record)
+    public virtual bool LoadLevel(PuzzleRecordBase record)
     {
     Message = record.Notes;
     Opponent = record;
@@ -126,7 +126,7 @@ public class LevelResult
     public virtual void Reset()
     {
     }
-    public void BuildReport()
+    public void SaveResult()
     {
     if (Opponent != null)
     {
@@ -138,25 +138,25 @@ public class LevelResult
     {
     AppSettings.SetValue<int>(nextKey.ToString(), 0);
     }
-    AppSettings.SetValue<int>(currentKey.ToString(), MaxAttempts);
+    AppSettings.SetValue<int>(currentKey.ToString(), MoveCount);
     }
     }
     public virtual bool IsReady()
     {
-    this.Initialize();
-    return (GetErrorCount() == 0);
+    this.CountCells();
+    return (GetResult() == 0);
     }
-    public virtual int GetErrorCount()
+    public virtual int GetResult()
     {
     return (0);
     }
-    public virtual int Initialize()
+    public virtual int CountCells()
     {
     return (0);
     }
-    public virtual void SetProgress(int progress)
+    public virtual void SetVolume(int volume)
     {
-    Progress = progress;
+    Volume = volume;
     }
     public virtual void OnStart()
     {

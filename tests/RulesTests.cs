@@ -24,12 +24,12 @@ public class RulesTests
     static int Tap(PegBoardGame game, int row, int column)
     {
         Assert.True(game.IsReady());
-        return game.RankOf(game.CreateSlot(row, column));
+        return game.Tap(game.GetCell(row, column));
     }
 
     static int Mark(PegBoardGame game, int row, int column)
     {
-        return ((ProgressSpinner) game.CreateSlot(row, column)).Mark;
+        return ((ProgressSpinner) game.GetCell(row, column)).Mark;
     }
 
     static int Play(PegBoardGame game, params int[] squares)
@@ -74,12 +74,12 @@ public class RulesTests
     {
         PegBoardGame game = Level(0);
         Play(game, 0, 0, 2, 1);
-        Assert.True(game.HasMoreSteps());
+        Assert.True(game.Undo());
         Assert.Equal(2, Mark(game, 0, 0));
         Assert.Equal(0, Mark(game, 2, 1));
-        Assert.True(game.HasMoreSteps());
+        Assert.True(game.Undo());
         Assert.Equal(0, Mark(game, 0, 0));
-        Assert.False(game.HasMoreSteps());
+        Assert.False(game.Undo());
         Tap(game, 1, 1);
         Assert.Equal(2, Mark(game, 1, 1));
     }
@@ -93,7 +93,7 @@ public class RulesTests
         game = Level(1);
         Assert.Equal(0, Play(game, 0, 2, 2, 3));
         Assert.Equal(-1, Tap(game, 1, 1));
-        Assert.True(game.HasMoreSteps());
+        Assert.True(game.Undo());
         Assert.True(game.IsReady());
     }
 

@@ -41,7 +41,7 @@ namespace App
         {
             IsValid();
             Reset();
-            CopyOpponent( source );
+            LoadLevel( source );
 	    }
 
         private static int NotCell = -1;
@@ -57,15 +57,15 @@ namespace App
 
         private void Reset()
         {
-            Hint = Title = "";
-            Score = Moves = 0;
+            Name = Title = "";
+            RowCount = ColumnCount = 0;
             currentRow = currentColumn = -1;
 
             notCellCode = normalCode = finishCode = 0;
 
             indexBase = minimumStep = startOffset = stepSize = seedValue = multiplier = divisor = heightLimit = 0;
   
-            freeCells = counterA = counterB = reachableCells = MaxAttempts = finishCells = counterC = 0;
+            freeCells = counterA = counterB = reachableCells = MoveCount = finishCells = counterC = 0;
 
             history = new List<string>();
         }
@@ -77,7 +77,7 @@ namespace App
             return true;
         }
 
-        public override bool HasMoreSteps()
+        public override bool Undo()
         {
             int fromRow, fromColumn, toRow, toColumn;
             int count = history.Count;
@@ -85,9 +85,9 @@ namespace App
             {
                 int kind;
                 List<string> parts = TextHelper.SplitString(history[count - 1], StringPool.ReadPackedString(2223));                
-                for (int row = 0; row < Score; row++)
+                for (int row = 0; row < RowCount; row++)
                 {
-                    for (int column = 0; column < Moves; column++)
+                    for (int column = 0; column < ColumnCount; column++)
                     {
                         if (cells[row, column].Status == 1)
                         {
@@ -110,12 +110,12 @@ namespace App
                 cells[toRow, toColumn].Kind = kind != -1 ? kind : KindNormal;
                 cells[toRow, toColumn].SetFree();
                 history.RemoveAt(count - 1);
-                MaxAttempts--;
+                MoveCount--;
             }
             return count > 0;
         }
 
-        public override int GetErrorCount()
+        public override int GetResult()
         {
             if (freeCells == 0)
             {
@@ -139,13 +139,13 @@ namespace App
             return -1;
         }
 
-        public override int Initialize()
+        public override int CountCells()
         {
             freeCells = counterA = counterB = reachableCells = finishCells = counterC = 0;
             int row, column, mark;
-            for (row = 0; row < Score; row++)
+            for (row = 0; row < RowCount; row++)
             {
-                for (column = 0; column < Moves; column++)
+                for (column = 0; column < ColumnCount; column++)
                 {
                     if (cells[row, column].Kind != NotCell)
                     {
@@ -183,7 +183,7 @@ namespace App
                 currentRow = row;
                 currentColumn = column;
                 cells[currentRow, currentColumn].SetCurrent();
-                MaxAttempts++;
+                MoveCount++;
                 return 1;
             }
             return 0;
@@ -198,7 +198,7 @@ namespace App
 
         private bool IsOpenCell( int row, int column ) 
         {
-            if (row < 0 || row >= Score || column < 0 || column >= Moves)
+            if (row < 0 || row >= RowCount || column < 0 || column >= ColumnCount)
             {
                 return false;
             }
@@ -209,9 +209,9 @@ namespace App
         private int FindCurrent()
         {
             currentRow = currentColumn = -1;
-            for (int row = 0; row < Score; row++)
+            for (int row = 0; row < RowCount; row++)
             {
-                for (int column = 0; column < Moves; column++)
+                for (int column = 0; column < ColumnCount; column++)
                 {
                         if (cells[row, column].Kind != NotCell && cells[row, column].Mark == MarkCurrent)
                         {
@@ -280,18 +280,18 @@ namespace App
         public override string GetNote()
         {
             System.Text.StringBuilder note = new System.Text.StringBuilder();
-            note.AppendFormat(StringPool.ReadPackedString(2273), Hint);
-            int state = GetErrorCount();
+            note.AppendFormat(StringPool.ReadPackedString(2273), Name);
+            int state = GetResult();
             switch (state)
             {
-                case 0: note.AppendFormat(AppResources.FLIPSTATE0, MaxAttempts); break;
-                case -1: note.AppendFormat(AppResources.PEGSTATEM1, MaxAttempts); break;
-                case 1: note.AppendFormat(AppResources.PEGSTATE1, MaxAttempts); break;
+                case 0: note.AppendFormat(AppResources.FLIPSTATE0, MoveCount); break;
+                case -1: note.AppendFormat(AppResources.PEGSTATEM1, MoveCount); break;
+                case 1: note.AppendFormat(AppResources.PEGSTATE1, MoveCount); break;
             }
             return note.ToString();
         }
 
-        public override int RankOf(SpinnerBase spinner)
+        public override int Tap(SpinnerBase spinner)
         {
             int result = 0;
             bool moved = false;
@@ -307,40 +307,40 @@ namespace App
                         MoveTo(row, column);
                         moved = true;
                     }
-                    Initialize();
-                    result = GetErrorCount();
+                    CountCells();
+                    result = GetResult();
                     if (moved)
                     {
-                        Notifier.Notify(StringPool.ReadPackedString(2284), Progress, false);
+                        Notifier.Notify(StringPool.ReadPackedString(2284), Volume, false);
                     }
                 }
             }
             return result;
         }
 
-        public override SpinnerBase CreateSlot( int row, int column ) 
+        public override SpinnerBase GetCell( int row, int column ) 
         {
             return cells[row, column];
         }
 
-        public override bool CopyOpponent( PuzzleRecordBase source )
+        public override bool LoadLevel( PuzzleRecordBase source )
         {
             bool result = false;
             hasFinish = false;
-            base.CopyOpponent(source);
+            base.LoadLevel(source);
             if (source is DefaultPuzzleRecord)
             {
                 record = source as DefaultPuzzleRecord;
                 Reset();
-                Score = record.GetRowCount();
-                Moves = record.GetCellLength();
-                cells = new ProgressSpinner[Score, Moves];
-                Hint = source.GetFirstMessage();
+                RowCount = record.GetRowCount();
+                ColumnCount = record.GetCellLength();
+                cells = new ProgressSpinner[RowCount, ColumnCount];
+                Name = source.GetFirstMessage();
                 Title = source.GetCultureLine();
                 enabledState = 0;
-                for (int row = 0; row < Score; row++)
+                for (int row = 0; row < RowCount; row++)
                 {
-                    for (int column = 0; column < Moves; column++)
+                    for (int column = 0; column < ColumnCount; column++)
                     {
                         ProgressSpinner cell = new ProgressSpinner(row, column);
                         if (record.GetGridDigit(row, column) == 0)
@@ -375,13 +375,13 @@ namespace App
                 multiplier = record.Multiplier;
                 divisor = record.Divisor;
                 heightLimit = record.HeightLimit;
-                Initialize();
+                CountCells();
                 result = true;
             }
             return result;
         }
 
-        public override string GetDescription()
+        public override string Serialize()
         {
             StringBuilder text = new StringBuilder(StringPool.ReadPackedString(2325));
             if (record != null)
@@ -389,18 +389,18 @@ namespace App
                 text.AppendFormat(StringPool.ReadPackedString(2350), record.GetTitle());
                 text.AppendFormat(StringPool.ReadPackedString(2381), record.GetSubtitle());
             }
-            text.AppendFormat(StringPool.ReadPackedString(2408), Hint);
-            text.AppendFormat(StringPool.ReadPackedString(2431), Score);
-            text.AppendFormat(StringPool.ReadPackedString(2454), Moves);
+            text.AppendFormat(StringPool.ReadPackedString(2408), Name);
+            text.AppendFormat(StringPool.ReadPackedString(2431), RowCount);
+            text.AppendFormat(StringPool.ReadPackedString(2454), ColumnCount);
             int row, column, index;
-            for (row = 0; row < Score; row++)
+            for (row = 0; row < RowCount; row++)
             {
-                for (column = 0; column < Moves; column++)
+                for (column = 0; column < ColumnCount; column++)
                 {
                     text.AppendFormat(StringPool.ReadPackedString(2477), row, column, cells[row, column].Kind, cells[row, column].Mark);
                 }
             }
-            text.AppendFormat(StringPool.ReadPackedString(2546), MaxAttempts);
+            text.AppendFormat(StringPool.ReadPackedString(2546), MoveCount);
             text.AppendFormat(StringPool.ReadPackedString(2571), history.Count);
             for (index = 0; index < history.Count; index++)
             {
@@ -409,7 +409,7 @@ namespace App
             return text.ToString();
         }
 
-        public override bool CheckTags( List<string> tags )
+        public override bool Deserialize( List<string> tags )
         {
             int rows = 0;
             int columns = 0;
@@ -422,14 +422,14 @@ namespace App
             historyCount = TextHelper.GetIntValue( tags, StringPool.ReadPackedString(2656), StringPool.ReadPackedString(1196), StringPool.ReadPackedString(1199), 0, true );
             if (rows > 0 && columns > 0 && moveCount > -1)
             {
-                Score = rows;
-                Moves = columns;
-                cells = new ProgressSpinner[Score, Moves];
-                MaxAttempts = moveCount;
+                RowCount = rows;
+                ColumnCount = columns;
+                cells = new ProgressSpinner[RowCount, ColumnCount];
+                MoveCount = moveCount;
                 history = new List<string>();
-                for (int row = 0; row < Score; row++)
+                for (int row = 0; row < RowCount; row++)
                 {
-                    for (int column = 0; column < Moves; column++)
+                    for (int column = 0; column < ColumnCount; column++)
                     {
                         ProgressSpinner cell = new ProgressSpinner(row, column);
                         System.Text.StringBuilder key = new System.Text.StringBuilder();
@@ -475,8 +475,8 @@ namespace App
                         history.Add( entry );
                     }
                 }
-                Initialize();
-                GetErrorCount();
+                CountCells();
+                GetResult();
                 result = true;
             }
             return result;

@@ -241,7 +241,7 @@ namespace App
                     {
                         StringBuilder sb = new StringBuilder();
                         sb.AppendFormat("tokens={0}\r", nextLevel);
-                        sb.Append(currentPuzzle.GetDescription());
+                        sb.Append(currentPuzzle.Serialize());
                         sr.Write(sb.ToString());
                     }
                 }
@@ -272,7 +272,7 @@ namespace App
             BuildApplicationBar();
             if (currentPuzzle != null)
             {
-                currentPuzzle.SetProgress(AppSettings2.firstLevel);
+                currentPuzzle.SetVolume(AppSettings2.firstLevel);
             }
             this.confirmButton.Background = new SolidColorBrush(Color.FromArgb(0, 0, 0, 0));
             this.cancelButton.Background = new SolidColorBrush(Color.FromArgb(0, 0, 0, 0));
@@ -441,14 +441,14 @@ text.Add(sr.ReadLine());
                             {
                                 return false;
                             }
-                            currentPuzzle.CheckTags(text);
-                            currentPuzzle.SetProgress(AppSettings2.firstLevel);
+                            currentPuzzle.Deserialize(text);
+                            currentPuzzle.SetVolume(AppSettings2.firstLevel);
                             gameGrid = boardView.BuildGrid(currentPuzzle);
                             boardGrid.Children.Add(gameGrid);
                             Canvas.SetZIndex(gameGrid, 3);
                             boardView.ArrangeCells(boardGrid.ActualWidth, boardGrid.ActualHeight);
                             boardView.CellTapped += new BoardView.CellTappedHandler(OnCellTapped);
-                            selectedLevel = currentPuzzle.GetHint();
+                            selectedLevel = currentPuzzle.GetName();
                             ShowApplicationBar();
                             rootGrid.UpdateLayout();
                             return true;
@@ -543,7 +543,7 @@ boardView.Pause = false;
                     StartLevel();
                     break;
                 case -1:
-                    currentPuzzle.RunUntilDone();
+                    currentPuzzle.UndoAll();
                     restart = 0;
                     lastState = 0;
                     break;
@@ -654,7 +654,7 @@ boardView.Pause = false;
                 return;
             }
             nextLevel = currentPuzzle.GetStatusMessage();
-            currentPuzzle.SetProgress(AppSettings2.firstLevel);
+            currentPuzzle.SetVolume(AppSettings2.firstLevel);
             gameGrid = boardView.BuildGrid(currentPuzzle);
             boardGrid.Children.Add(gameGrid);
             Canvas.SetZIndex(gameGrid, 3);
@@ -768,7 +768,7 @@ boardView.Pause = false;
             restart = 0;
             if (currentPuzzle != null)
             {
-                currentPuzzle.HasMoreSteps();
+                currentPuzzle.Undo();
             }
         }
         void zoom_Click(object sender, EventArgs e)
@@ -810,7 +810,7 @@ boardView.Pause = false;
         private void RestartLevel()
         {
             restart = 0;
-            currentPuzzle.RunUntilDone();
+            currentPuzzle.UndoAll();
         }
         void restart_Click(object sender, EventArgs e)
         {
@@ -906,10 +906,10 @@ boardView.Pause = false;
                     switch (e.State)
                     {
                         case 1:
-                            Notifier.PlaySound(e.Source.Win, -1f, false);
+                            Notifier.PlaySound(e.Source.WinSound, -1f, false);
                             break;
                         case -1:
-                            Notifier.PlaySound(e.Source.Lost, -1f, false);
+                            Notifier.PlaySound(e.Source.LostSound, -1f, false);
                             break;
                     }
                 }
@@ -919,7 +919,7 @@ boardView.Pause = false;
                 }
                 if (e.State == 1 && currentPuzzle != null)
                 {
-                    currentPuzzle.BuildReport();
+                    currentPuzzle.SaveResult();
                 }
                 lastState = e.State;
             }
