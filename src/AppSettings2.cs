@@ -10,12 +10,12 @@ namespace App
 		public static string secondaryText = StringPool.ReadPackedString(3535);
 		public static uint revision = 0u;
 		public static string CultureName = System.Globalization.CultureInfo.CurrentCulture.Name;
-		public static int firstLevel = 1;
-		public static int firstOffset = 0;
-		public static int secondLevel = 1;
+		public static int sound = 1;
+		public static int music = 0;
+		public static int particles = 1;
 		public static int secondFlag = 0;
 		public static int thirdLevel = 1;
-		public static int thirdOffset = 0;
+		public static int orientation = 0;
 		public static int fourthLevel = 2;
 		public static int fifthLevel = 1;
 
@@ -26,10 +26,10 @@ namespace App
 			IsolatedStorageExtensions.SetValue<string>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3359), secondaryText);
 			IsolatedStorageExtensions.SetValue<uint>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3382), revision);
 			IsolatedStorageExtensions.SetValue<string>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3407), CultureName);
-			IsolatedStorageExtensions.SetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3420), firstLevel);
-			IsolatedStorageExtensions.SetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3439), firstOffset);
-			IsolatedStorageExtensions.SetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3458), secondLevel);
-			IsolatedStorageExtensions.SetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3477), thirdOffset);
+			IsolatedStorageExtensions.SetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3420), sound);
+			IsolatedStorageExtensions.SetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3439), music);
+			IsolatedStorageExtensions.SetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3458), particles);
+			IsolatedStorageExtensions.SetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3477), orientation);
 			IsolatedStorageExtensions.SetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3490), fourthLevel);
 			IsolatedStorageExtensions.SetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3497), fifthLevel);
 			IsolatedStorageExtensions.SetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(544), thirdLevel);
@@ -42,10 +42,10 @@ namespace App
 			secondaryText = StringPool.ReadPackedString(3535);
 			revision = 0u;
 			CultureName = System.Globalization.CultureInfo.CurrentCulture.Name;
-			firstLevel = 1;
-			firstOffset = 0;
-			secondLevel = 1;
-			thirdOffset = 0;
+			sound = 1;
+			music = 0;
+			particles = 1;
+			orientation = 0;
 			thirdLevel = 1;
 			secondFlag = 0;
 			fourthLevel = 2;
@@ -54,32 +54,19 @@ namespace App
 
 		public static bool LoadSettings()
 		{
-			bool result = false;
-			string num = IsolatedStorageExtensions.GetValue<string>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3323), primaryText);
-			primaryText = num;
-			string num2 = IsolatedStorageExtensions.GetValue<string>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3359), secondaryText);
-			secondaryText = num2;
-			uint num3 = IsolatedStorageExtensions.GetValue<uint>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3382), revision);
-			revision = num3;
-			string text = IsolatedStorageExtensions.GetValue<string>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3407), System.Globalization.CultureInfo.CurrentCulture.Name);
-			CultureName = text;
-			int num4 = IsolatedStorageExtensions.GetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3420), firstLevel);
-			firstLevel = num4;
-			int num5 = IsolatedStorageExtensions.GetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3439), firstOffset);
-			firstOffset = num5;
-			int num6 = IsolatedStorageExtensions.GetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3458), secondLevel);
-			secondLevel = num6;
-			int num7 = IsolatedStorageExtensions.GetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3477), thirdOffset);
-			thirdOffset = num7;
-			int num8 = IsolatedStorageExtensions.GetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(544), thirdLevel);
-			thirdLevel = num8;
-			int num9 = IsolatedStorageExtensions.GetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3346), secondFlag);
-			secondFlag = num9;
-			int num10 = IsolatedStorageExtensions.GetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3490), fourthLevel);
-			fourthLevel = num10;
-			int num11 = IsolatedStorageExtensions.GetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3497), fifthLevel);
-			fifthLevel = num11;
-			return result;
+			primaryText = IsolatedStorageExtensions.GetValue<string>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3323), primaryText);
+			secondaryText = IsolatedStorageExtensions.GetValue<string>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3359), secondaryText);
+			revision = IsolatedStorageExtensions.GetValue<uint>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3382), revision);
+			CultureName = IsolatedStorageExtensions.GetValue<string>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3407), System.Globalization.CultureInfo.CurrentCulture.Name);
+			sound = IsolatedStorageExtensions.GetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3420), sound);
+			music = IsolatedStorageExtensions.GetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3439), music);
+			particles = IsolatedStorageExtensions.GetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3458), particles);
+			orientation = IsolatedStorageExtensions.GetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3477), orientation);
+			thirdLevel = IsolatedStorageExtensions.GetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(544), thirdLevel);
+			secondFlag = IsolatedStorageExtensions.GetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3346), secondFlag);
+			fourthLevel = IsolatedStorageExtensions.GetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3490), fourthLevel);
+			fifthLevel = IsolatedStorageExtensions.GetValue<int>(System.IO.IsolatedStorage.IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(3497), fifthLevel);
+			return false;
 		}
 	}
 }

@@ -21,35 +21,35 @@ namespace App
         {
             InitializeComponent();
 
-            soundBox.IsChecked = AppSettings2.firstLevel > 0;
-            musicBox.IsChecked = AppSettings2.firstOffset > 0;
-            backgroundBox.IsChecked = AppSettings2.secondLevel > 0;
-            bothButton.IsChecked = AppSettings2.thirdOffset == 0;
-            portraitButton.IsChecked = AppSettings2.thirdOffset == 1;
-            landscapeButton.IsChecked = AppSettings2.thirdOffset == 2;
+            soundBox.IsChecked = AppSettings2.sound > 0;
+            musicBox.IsChecked = AppSettings2.music > 0;
+            backgroundBox.IsChecked = AppSettings2.particles > 0;
+            bothButton.IsChecked = AppSettings2.orientation == 0;
+            portraitButton.IsChecked = AppSettings2.orientation == 1;
+            landscapeButton.IsChecked = AppSettings2.orientation == 2;
         }
 
         private void OnSoundClick(object sender, RoutedEventArgs e)
         {
-            AppSettings2.firstLevel = soundBox.IsChecked == true ? 1 : 0;
+            AppSettings2.sound = soundBox.IsChecked == true ? 1 : 0;
             AppSettings2.SaveSettings();
         }
 
         private void OnMusicClick(object sender, RoutedEventArgs e)
         {
-            AppSettings2.firstOffset = musicBox.IsChecked == true ? 1 : 0;
+            AppSettings2.music = musicBox.IsChecked == true ? 1 : 0;
             AppSettings2.SaveSettings();
         }
 
         private void OnBackgroundClick(object sender, RoutedEventArgs e)
         {
-            AppSettings2.secondLevel = backgroundBox.IsChecked == true ? 1 : 0;
+            AppSettings2.particles = backgroundBox.IsChecked == true ? 1 : 0;
             AppSettings2.SaveSettings();
         }
 
         private void OnOrientationClick(object sender, RoutedEventArgs e)
         {
-            AppSettings2.thirdOffset = Convert.ToInt32((sender as FrameworkElement).Tag);
+            AppSettings2.orientation = Convert.ToInt32((sender as FrameworkElement).Tag);
             AppSettings2.SaveSettings();
         }
 

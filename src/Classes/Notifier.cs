@@ -35,7 +35,7 @@ namespace App
 
         public static void PlayMusic(string path, int volume, bool shuffle, bool repeat)
         {
-            if (AppSettings2.firstOffset == 0)
+            if (AppSettings2.music == 0)
             {
                 MediaPlayer.Stop();
                 return;

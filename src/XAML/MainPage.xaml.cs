@@ -257,7 +257,7 @@ namespace App
             Thread.CurrentThread.CurrentUICulture = new CultureInfo(CultureInfo.CurrentCulture.Name);
             this.mainevent -= new MainEventHandler(OnMainEvent);
             this.mainevent += new MainEventHandler(OnMainEvent);
-            switch (AppSettings2.thirdOffset)
+            switch (AppSettings2.orientation)
             {
                 case 1:
                     SupportedOrientations = SupportedPageOrientation.Portrait;
@@ -272,13 +272,13 @@ namespace App
             BuildApplicationBar();
             if (currentPuzzle != null)
             {
-                currentPuzzle.SetVolume(AppSettings2.firstLevel);
+                currentPuzzle.SetVolume(AppSettings2.sound);
             }
             this.confirmButton.Background = new SolidColorBrush(Color.FromArgb(0, 0, 0, 0));
             this.cancelButton.Background = new SolidColorBrush(Color.FromArgb(0, 0, 0, 0));
             cancelBorder.Background = new SolidColorBrush(Color.FromArgb(200, 0, 0, 0));
             confirmBorder.Background = new SolidColorBrush(Color.FromArgb(200, 0, 0, 0));
-            Notifier.PlayMusic("Content/Audio/GameInit.wma", MediaPlayer.State == MediaState.Playing ? 0 : AppSettings2.firstOffset, false, true);
+            Notifier.PlayMusic("Content/Audio/GameInit.wma", MediaPlayer.State == MediaState.Playing ? 0 : AppSettings2.music, false, true);
 
             if (menuTree == null)
             {
@@ -287,7 +287,7 @@ namespace App
             Color c1 = (Color)Application.Current.Resources[StringPool.ReadPackedString(1291)];
             Color c2 = (Color)Application.Current.Resources[StringPool.ReadPackedString(1291)];
             rootGrid.Background = new SolidColorBrush(Colors.Black);
-            if (AppSettings2.secondLevel == 0 && particleField != null)
+            if (AppSettings2.particles == 0 && particleField != null)
             {
                 if (boardGrid.Children.Contains(particleField))
                 {
@@ -295,7 +295,7 @@ namespace App
                 }
                 particleField = null;
             }
-            if (particleField == null && AppSettings2.secondLevel > 0)
+            if (particleField == null && AppSettings2.particles > 0)
             {
                 particleField = new ParticleField(20);
             }
@@ -442,7 +442,7 @@ text.Add(sr.ReadLine());
                                 return false;
                             }
                             currentPuzzle.Deserialize(text);
-                            currentPuzzle.SetVolume(AppSettings2.firstLevel);
+                            currentPuzzle.SetVolume(AppSettings2.sound);
                             gameGrid = boardView.BuildGrid(currentPuzzle);
                             boardGrid.Children.Add(gameGrid);
                             Canvas.SetZIndex(gameGrid, 3);
@@ -654,7 +654,7 @@ boardView.Pause = false;
                 return;
             }
             nextLevel = currentPuzzle.GetStatusMessage();
-            currentPuzzle.SetVolume(AppSettings2.firstLevel);
+            currentPuzzle.SetVolume(AppSettings2.sound);
             gameGrid = boardView.BuildGrid(currentPuzzle);
             boardGrid.Children.Add(gameGrid);
             Canvas.SetZIndex(gameGrid, 3);
@@ -901,7 +901,7 @@ boardView.Pause = false;
                 {
                     ShowMessage(e.Source.GetNote(), true, e.State == 1);
                 }
-                if (AppSettings2.firstLevel > 0)
+                if (AppSettings2.sound > 0)
                 {
                     switch (e.State)
                     {
