@@ -119,7 +119,7 @@ public class LevelResult
     }
     public virtual bool LoadLevel(PuzzleRecordBase record)
     {
-    Message = record.Notes;
+    Message = record.NextLevel;
     Opponent = record;
     return (false);
     }

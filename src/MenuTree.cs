@@ -59,12 +59,12 @@ namespace App
             {
                 if (path.Children == null || (path.Children != null && path.Children.Count == 0))
                 {
-                    this.LoadMenuEntries(path.Description);
+                    this.LoadMenuEntries(path.FileName);
                     path = this.FindChildNode(category, subtitle);
                 }
                 for (int i = 0; i < path.Children.Count; i++)
                 {
-                    list.Add(new MenuTile(path.Children[i].Name, 1, path.Children[i].Parent, path.Children[i].Parent == null ? "" : path.Children[i].Parent.Label));
+                    list.Add(new MenuTile(path.Children[i].Name, 1, path.Children[i].Record, path.Children[i].Record == null ? "" : path.Children[i].Record.Label));
                 }
             }
             return list;
@@ -95,7 +95,7 @@ namespace App
             return node;
         }
 
-        public MenuNode GetOrAddLeafNode(string name, string childName, string path, string description)
+        public MenuNode GetOrAddLeafNode(string name, string childName, string path, string fileName)
         {
             MenuNode node = this.FindChildNode(name, childName);
             if (node == null)
@@ -103,7 +103,7 @@ namespace App
                 MenuNode parent = this.GetOrAddNode(name, path);
                 node = new MenuNode(childName);
                 node.Path = path;
-                node.Description = description;
+                node.FileName = fileName;
                 parent.Children.Add(node);
             }
             return node;
@@ -111,34 +111,27 @@ namespace App
 
         public void AddEntry(string key, string childName, PuzzleRecordBase record)
         {
-            if (this.FindLeafNode(key, childName, record.GetFirstMessage()) == null)
+            if (this.FindLeafNode(key, childName, record.GetName()) == null)
             {
                 MenuNode parent = this.GetOrAddChildNode(key, childName, record.Label);
                 int count = parent.Children.Count;
                 if (count > 0)
                 {
-                    parent.Children[count - 1].Parent.Notes = record.GetFirstMessage();
+                    parent.Children[count - 1].Record.NextLevel = record.GetName();
                 }
-                parent.Children.Add(new MenuNode(record.GetFirstMessage(), record, null));
+                parent.Children.Add(new MenuNode(record.GetName(), record, null));
             }
         }
 
         public MenuNode FindNode(string name)
         {
-            MenuNode path = null;
-            IEnumerable<MenuNode> enumerable;
-            MenuNode path2;
+            MenuNode result = null;
             IEnumerable<MenuNode> matches = from node in nodes where node.Name == name select node;
             if (matches.Count() > 0)
             {
-                enumerable = matches;
-                path2 = enumerable.ElementAt(0);
-                if (path2 != null)
-                {
-                    path = path2;
-                }
+                result = matches.ElementAt(0);
             }
-            return path;
+            return result;
         }
 
         public MenuNode FindChildNode(string name, string key)
@@ -147,17 +140,10 @@ namespace App
             MenuNode result = null;
             if (path != null)
             {
-                IEnumerable<MenuNode> enumerable;
-                MenuNode path3;
                 IEnumerable<MenuNode> matches = from node in path.Children where node.Name == key select node;
                 if (matches.Count() > 0)
                 {
-                    enumerable = matches;
-                    path3 = enumerable.ElementAt(0);
-                    if (path3 != null)
-                    {
-                        result = path3;
-                    }
+                    result = matches.ElementAt(0);
                 }
             }
             return result;
@@ -169,17 +155,10 @@ namespace App
             MenuNode result = null;
             if (path != null)
             {
-                IEnumerable<MenuNode> enumerable;
-                MenuNode path3;
                 IEnumerable<MenuNode> matches = from node in path.Children where node.Name == value select node;
                 if (matches.Count() > 0)
                 {
-                    enumerable = matches;
-                    path3 = enumerable.ElementAt(0);
-                    if (path3 != null)
-                    {
-                        result = path3;
-                    }
+                    result = matches.ElementAt(0);
                 }
             }
             return result;
@@ -328,7 +307,7 @@ namespace App
                                     if ((record == null) && (type != null) && (type == StringPool.ReadPackedString(1996)))
                                     {
                                         record = new DefaultPuzzleRecord();
-                                        record.AddMessage(line);
+                                        record.AddName(line);
                                     }
                                 }
                                 value = TextHelper.GetTagValue(line, StringPool.ReadPackedString(3275), StringPool.ReadPackedString(1196), StringPool.ReadPackedString(1199));
@@ -383,7 +362,7 @@ namespace App
                         {
                             if (path2.Children.Count == 0)
                             {
-                                this.LoadMenuEntries(path2.Description);
+                                this.LoadMenuEntries(path2.FileName);
                             }
                             if (path2.Children.Count > 0)
                             {
@@ -401,17 +380,17 @@ namespace App
                     MenuNode section = this.FindChildNode(category, subtitle);
                     if (section != null && section.Children.Count == 0)
                     {
-                        this.LoadMenuEntries(section.Description);
+                        this.LoadMenuEntries(section.FileName);
                         path = this.FindLeafNode(category, subtitle, name);
                     }
                 }
             }
-            if ((path != null) && (path.Parent != null))
+            if ((path != null) && (path.Record != null))
             {
-                string recordCategory = path.Parent.GetCategory();
+                string recordCategory = path.Record.GetCategory();
                 if ((recordCategory != null) && (recordCategory == StringPool.ReadPackedString(1996)))
                 {
-                    return new PegBoardGame(path.Parent);
+                    return new PegBoardGame(path.Record);
                 }
             }
             return null;

@@ -11,7 +11,7 @@ namespace App
 {
     public abstract class PuzzleRecordBase : IComparable
     {
-        public static int MessageCounter;
+        public static int NameCounter;
         public List<string> GridRows;
         public List<string> AlternateGridRows;
         public List<int> ClueRows;
@@ -30,7 +30,7 @@ namespace App
         public int RowCount;
         public int CellLength;
         public bool IsEnabled;
-        public string Notes;
+        public string NextLevel;
         public int Level;
         public int PrimaryCode;
         public int SecondaryCode;
@@ -38,7 +38,7 @@ namespace App
         public int QuaternaryCode;
         public int QuinaryCode;
         public int SenaryCode;
-        public List<string> Messages;
+        public List<string> Names;
         public List<string> CultureLines;
         public string Title;
         public string Subtitle;
@@ -54,7 +54,7 @@ namespace App
             CellLength = 0;
             HeightLimit = 0;
             PersistedValue = IsolatedStorageExtensions.GetValue(IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(1983), 1);
-            Notes = "";
+            NextLevel = "";
             IndexBase = 0;
             MinimumStep = 1;
             StartOffset = 0;
@@ -73,7 +73,7 @@ namespace App
             Level = 0;
             GridRows = new List<string>();
             AlternateGridRows = new List<string>();
-            Messages = new List<string>();
+            Names = new List<string>();
             CultureLines = new List<string>();
             ClueRows = new List<int>();
             ClueColumns = new List<int>();
@@ -114,18 +114,18 @@ namespace App
         {
             Subtitle = value;
         }
-        public virtual void AddMessage(string value)
+        public virtual void AddName(string value)
         {
             value = TextHelper.ExtractString(value, StringPool.ReadPackedString(1202), StringPool.ReadPackedString(1196), StringPool.ReadPackedString(1199));
             if (value.Length > 0)
             {
                 if (value != StringPool.ReadPackedString(1580))
                 {
-                    Messages.Add(value);
+                    Names.Add(value);
                 }
                 else
                 {
-                    Messages.Add(string.Format(StringPool.ReadPackedString(1585), MessageCounter++));
+                    Names.Add(string.Format(StringPool.ReadPackedString(1585), NameCounter++));
                 }
             }
         }
@@ -145,7 +145,7 @@ namespace App
                 return AppSettings.GetValue(ToString(), -1) == -1;
             }
         }
-        public virtual int NumericValue
+        public virtual int SavedMoves
         {
             get
             {
@@ -185,9 +185,9 @@ namespace App
             char digit = AlternateGridRows[row][column];
             return digit - '0';
         }
-        public virtual string GetFirstMessage()
+        public virtual string GetName()
         {
-            return Messages[0];
+            return Names[0];
         }
         public virtual string GetCultureLine()
         {
@@ -198,8 +198,7 @@ namespace App
                 {
                     if (n.Contains(here))
                     {
-                        string hereName = n.Replace(here + StringPool.ReadPackedString(1617), "");
-                        return hereName;
+                        return n.Replace(here + StringPool.ReadPackedString(1617), "");
                     }
                 }
             }

@@ -6,30 +6,30 @@ namespace App {
     {
         public string Name;
         public string Path;
-        public PuzzleRecordBase Parent;
+        public PuzzleRecordBase Record;
         public List<MenuNode> Children;
-        public string Description;
+        public string FileName;
 
-        public MenuNode(string contentName)
+        public MenuNode(string name)
         {
-            Name = contentName;
+            Name = name;
             Path = "";
             Children = new List<MenuNode>();
-            Description = "";
+            FileName = "";
         }
 
-        public MenuNode(string contentName, PuzzleRecordBase pm, List<MenuNode> hi)
+        public MenuNode(string name, PuzzleRecordBase record, List<MenuNode> children)
         {
-            Name = contentName;
-            Path = pm == null ? "" : pm.Label;
-            Children = hi;
-            Parent = pm;
-            Description = "";
+            Name = name;
+            Path = record == null ? "" : record.Label;
+            Children = children;
+            Record = record;
+            FileName = "";
         }
         public override string ToString()
         {
             StringBuilder sb = new StringBuilder();
-            sb.AppendFormat(StringPool.ReadPackedString(2152), Name, Parent == null);
+            sb.AppendFormat(StringPool.ReadPackedString(2152), Name, Record == null);
             return sb.ToString();
         }
     }

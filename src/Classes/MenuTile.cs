@@ -6,8 +6,8 @@ namespace App {
         private string _imagePath;
         private PuzzleRecordBase _meta;
         public int Index;
-        public MenuTile(string name, int raw, PuzzleRecordBase meta, string imagePath) {
-            Index = raw;
+        public MenuTile(string name, int index, PuzzleRecordBase meta, string imagePath) {
+            Index = index;
             _name = name;
             _meta = meta;
             _imagePath = imagePath;
@@ -20,7 +20,7 @@ namespace App {
                 Opacity = 1;
             }
         }
-        public bool IsComplete {
+        public bool IsLocked {
             get {
                 if (Index == 0) {
                     return false;
@@ -33,11 +33,11 @@ namespace App {
                 if (Index == 0) {
                     return "";
                 }
-                if (_meta.NumericValue <= 0) {
+                if (_meta.SavedMoves <= 0) {
                     return "";
                 }
                 var s = new System.Text.StringBuilder();
-                s.AppendFormat(AppResources.SOLVED, _meta.NumericValue);
+                s.AppendFormat(AppResources.SOLVED, _meta.SavedMoves);
                 return s.ToString();
             }
         }
@@ -54,7 +54,7 @@ namespace App {
         }
         public System.Windows.Media.ImageSource Icon {
             get {
-                if (IsComplete) {
+                if (IsLocked) {
                     return App2.Host.LoadImage(StringPool.ReadPackedString(3168));
                 } else {
                     return App2.Host.LoadImage(StringPool.ReadPackedString(2088));

@@ -62,7 +62,7 @@ namespace App {
                     }
                 }
                 if (TileTapped != null) {
-                    if (s.IsAvailable && !s.IsComplete) {
+                    if (s.IsAvailable && !s.IsLocked) {
                         TileTapped(sender, new TileTappedArgs(s.Label, next));
                     }
                 }

@@ -335,7 +335,7 @@ namespace App
                 RowCount = record.GetRowCount();
                 ColumnCount = record.GetCellLength();
                 cells = new ProgressSpinner[RowCount, ColumnCount];
-                Name = source.GetFirstMessage();
+                Name = source.GetName();
                 Title = source.GetCultureLine();
                 enabledState = 0;
                 for (int row = 0; row < RowCount; row++)
