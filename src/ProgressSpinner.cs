@@ -12,7 +12,6 @@ using System.Text;
 namespace App
 {
     public sealed class SpinnerPalette {
-        // Field definitions
 
         public Color[] frontColor;
 
@@ -21,7 +20,6 @@ namespace App
         public Color[] eatenColor;
 
         public Color[] backboardColor;
-        // End of field definitions
 
         public SpinnerPalette() {
             frontColor = new Color[2];
@@ -59,9 +57,9 @@ namespace App
 
     public class SpinnerBase : Canvas
     {
-        public int pillarPosition;
+        public int row;
 
-        public int rowPosition;
+        public int column;
 
         public int storedFront;
 
@@ -105,7 +103,7 @@ namespace App
         {
             StringBuilder sb = new StringBuilder();
 
-            sb.AppendFormat("{0}n{1}", pillarPosition, rowPosition);
+            sb.AppendFormat("{0}n{1}", row, column);
             return sb.ToString();
         }
     }
@@ -120,7 +118,7 @@ namespace App
         private Storyboard blackSB;
         DoubleAnimation blackW;
         DoubleAnimation blackH;
-        DoubleAnimation blackRoatate;
+        DoubleAnimation blackRotate;
         public int eatenEnlargeEnabled;
         double currW;
 
@@ -132,12 +130,12 @@ namespace App
 
         public int Row
         {
-            get { return pillarPosition; }
+            get { return row; }
         }
 
         public int Column
         {
-            get { return rowPosition; }
+            get { return column; }
         }
 
         public int Kind
@@ -198,10 +196,10 @@ namespace App
             paintRelativeToEquippedFront();
         }
 
-        public ProgressSpinner(int pp, int rp)
+        public ProgressSpinner(int row, int column)
         {
-            pillarPosition = pp;
-            rowPosition = rp;
+            this.row = row;
+            this.column = column;
             colorSet = new SpinnerPalette();
             front = -1;
             lastEquippedFront = 0;
@@ -241,7 +239,7 @@ namespace App
             Children.Clear();
             blackH = null;
             blackW = null;
-            blackRoatate = null;
+            blackRotate = null;
             blackSB = null;
             eatenEnlargeEnabled = 0;
             base.resetObjectReferences();
@@ -354,7 +352,7 @@ namespace App
             // blackRect
             frontRect = new Rectangle();
             StringBuilder sbb = new StringBuilder();
-            sbb.AppendFormat("blackRT{0}x{1}", pillarPosition, rowPosition);
+            sbb.AppendFormat("blackRT{0}x{1}", row, column);
             frontRect.Name = sbb.ToString();
 
             RotateTransform rtf = new RotateTransform();
@@ -374,11 +372,11 @@ namespace App
             blackH.AutoReverse = false;
             
 
-            blackRoatate = new DoubleAnimation();
-            blackRoatate.From = 0;
-            blackRoatate.To = 270;
-            blackRoatate.Duration = new Duration(TimeSpan.FromMilliseconds(1000));
-            blackRoatate.AutoReverse = false;
+            blackRotate = new DoubleAnimation();
+            blackRotate.From = 0;
+            blackRotate.To = 270;
+            blackRotate.Duration = new Duration(TimeSpan.FromMilliseconds(1000));
+            blackRotate.AutoReverse = false;
 
             blackSB = new Storyboard();
             blackSB.Children.Add(blackW);
@@ -389,16 +387,16 @@ namespace App
             Storyboard.SetTarget(blackH, frontRect);
             Storyboard.SetTargetProperty(blackH, new PropertyPath(FrameworkElement.HeightProperty));
 
-            blackSB.Children.Add(blackRoatate);
-            Storyboard.SetTarget(blackRoatate, rtf);
-            Storyboard.SetTargetProperty(blackRoatate, new PropertyPath(RotateTransform.AngleProperty));
+            blackSB.Children.Add(blackRotate);
+            Storyboard.SetTarget(blackRotate, rtf);
+            Storyboard.SetTargetProperty(blackRotate, new PropertyPath(RotateTransform.AngleProperty));
 
-            blackSB.Completed += new EventHandler(myStoryboard_Completed);
+            blackSB.Completed += new EventHandler(blackSB_Completed);
 
             Children.Add(frontRect);
         }
 
-        void myStoryboard_Completed(object sender, EventArgs e)
+        void blackSB_Completed(object sender, EventArgs e)
         {
             if (frontRect != null)
             {
@@ -435,7 +433,7 @@ namespace App
         {
             StringBuilder sb = new StringBuilder();
 
-            sb.AppendFormat("FolderCounter_{0}n{1}", pillarPosition, rowPosition);
+            sb.AppendFormat("FolderCounter_{0}n{1}", row, column);
             return sb.ToString();
         }
 

@@ -70,7 +70,6 @@ namespace App
             history = new List<string>();
         }
         
-        // Methods
         public override bool IsValid()
         {
             FindCurrent();
@@ -437,19 +436,19 @@ namespace App
                         int kindValue = TextHelper.GetIntValue( tags, key.ToString(), StringPool.ReadPackedString(1196), StringPool.ReadPackedString(1199), 0, true );
                         key[1] = 't';
                         int markValue = TextHelper.GetIntValue( tags, key.ToString(), StringPool.ReadPackedString(1196), StringPool.ReadPackedString(1199), 0, true );
-                        if (kindValue == -1)
+                        if (kindValue == NotCell)
                         {
                             cell.SetNotCell();
                         }
-                        else if (kindValue == 0)
+                        else if (kindValue == KindNormal)
                         {
                             cell.SetKind(KindNormal);
                         }
-                        else if (kindValue == 1)
+                        else if (kindValue == KindFinish)
                         {
                             cell.SetKind(KindFinish);
                         }
-                        if (markValue == 2)
+                        if (markValue == MarkCurrent)
                         {
                             cell.SetCurrent();
                         }
