@@ -99,25 +99,25 @@ namespace App
 			this.grid = new Grid();
 			this.grid.Background = new SolidColorBrush(Color.FromArgb(0, 0, 0, 0));
 			board.IsValid();
-			int num = board.GetRowCount();
-			int num2 = board.GetColumnCount();
+			int rows = board.GetRowCount();
+			int columns = board.GetColumnCount();
 			this.grid.HorizontalAlignment = HorizontalAlignment.Center;
 			this.grid.VerticalAlignment = VerticalAlignment.Center;
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < rows; i++)
 			{
 				RowDefinition row = new RowDefinition();
 				row.Height = new GridLength(1.0, GridUnitType.Auto);
 				this.grid.RowDefinitions.Add(row);
 			}
-			for (int i = 0; i < num2; i++)
+			for (int i = 0; i < columns; i++)
 			{
 				ColumnDefinition column = new ColumnDefinition();
 				column.Width = new GridLength(1.0, GridUnitType.Auto);
 				this.grid.ColumnDefinitions.Add(column);
 			}
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < rows; i++)
 			{
-				for (int j = 0; j < num2; j++)
+				for (int j = 0; j < columns; j++)
 				{
 					StringBuilder nameBuilder = new StringBuilder();
 					SpinnerBase cell = board.GetCell(i, j);
@@ -146,11 +146,9 @@ namespace App
 			{
 				if (!this.Pause)
 				{
-					Point scale = e.TotalManipulation.Scale;
-					if (scale.X == 0.0)
+					if (e.TotalManipulation.Scale.X == 0.0)
 					{
-						Point scale2 = e.TotalManipulation.Scale;
-						if (scale2.Y == 0.0)
+						if (e.TotalManipulation.Scale.Y == 0.0)
 						{
 							SpinnerBase cell = sender as SpinnerBase;
 							if (cell != null)
@@ -192,37 +190,37 @@ namespace App
 			{
 				return;
 			}
-			int num = Enumerable.Count<RowDefinition>(this.grid.RowDefinitions);
-			int num2 = Enumerable.Count<ColumnDefinition>(this.grid.ColumnDefinitions);
-			double num3;
-			double num4;
+			int rows = Enumerable.Count<RowDefinition>(this.grid.RowDefinitions);
+			int columns = Enumerable.Count<ColumnDefinition>(this.grid.ColumnDefinitions);
+			double across;
+			double along;
 			double divisor;
 			double count;
-			if (num2 > num)
+			if (columns > rows)
 			{
-				num3 = height;
-				num4 = width;
-				divisor = num;
-				count = num2;
+				across = height;
+				along = width;
+				divisor = rows;
+				count = columns;
 			}
 			else
 			{
-				num3 = width;
-				num4 = height;
-				divisor = num2;
-				count = num;
+				across = width;
+				along = height;
+				divisor = columns;
+				count = rows;
 			}
-			double num5 = num3 / divisor;
-			while (num5 * count > num4)
+			double size = across / divisor;
+			while (size * count > along)
 			{
-				num5--;
+				size--;
 			}
-			foreach (UIElement uIElement in this.grid.Children)
+			foreach (UIElement element in this.grid.Children)
 			{
-				if (uIElement is SpinnerBase)
+				if (element is SpinnerBase)
 				{
-					SpinnerBase cell = uIElement as SpinnerBase;
-					cell.setSize(num5);
+					SpinnerBase cell = element as SpinnerBase;
+					cell.setSize(size);
 				}
 			}
 		}
