@@ -59,7 +59,7 @@ namespace App
             lastState = 0;
             zoomLevel = 0;
             InitializeComponent();
-            SetColProps(Orientation);
+            ApplyOrientation(Orientation);
             splashImage.Source = new BitmapImage(new Uri("/Content/Images/InitPage/random-cell.png", UriKind.Relative));
             ShowLoading(true);
             UpdateLayout();
@@ -170,15 +170,15 @@ namespace App
                 messageBorder.VerticalAlignment = VerticalAlignment.Top;
                 messageBorder.HorizontalAlignment = HorizontalAlignment.Right;
             }
-            messageBorder.MouseLeftButtonDown += new MouseButtonEventHandler(smsg_MouseLeftButtonDown);
+            messageBorder.MouseLeftButtonDown += new MouseButtonEventHandler(message_MouseLeftButtonDown);
             messageBorder.Child = b1;
             boardGrid.Children.Add(messageBorder);
             Canvas.SetZIndex(messageBorder, 10);
             if (playOneShot)
             {
                 Storyboard.SetTarget(colorAnimation, t);
-                pulseStoryboard.Completed -= new EventHandler(Storyboard1_Completed);
-                pulseStoryboard.Completed += new EventHandler(Storyboard1_Completed);
+                pulseStoryboard.Completed -= new EventHandler(pulseStoryboard_Completed);
+                pulseStoryboard.Completed += new EventHandler(pulseStoryboard_Completed);
                 pulseStoryboard.Begin();
                 return;
             }
@@ -191,16 +191,16 @@ namespace App
             fadeStoryboard.Children.Add(opa);
             Storyboard.SetTarget(opa, messageBorder);
             Storyboard.SetTargetProperty(opa, new PropertyPath(UIElement.OpacityProperty));
-            fadeStoryboard.Completed += new EventHandler(opa_Completed);
+            fadeStoryboard.Completed += new EventHandler(fadeStoryboard_Completed);
             fadeStoryboard.Begin();
         }
 
-        private void Storyboard1_Completed(object sender, EventArgs e)
+        private void pulseStoryboard_Completed(object sender, EventArgs e)
         {
             pulseStoryboard.Begin();
         }
 
-        private void opa_Completed(object sender, EventArgs e)
+        private void fadeStoryboard_Completed(object sender, EventArgs e)
         {
             RemoveMessage();
         }
@@ -284,8 +284,6 @@ namespace App
             {
                 menuTree = new MenuTree();
             }
-            Color c1 = (Color)Application.Current.Resources[StringPool.ReadPackedString(1291)];
-            Color c2 = (Color)Application.Current.Resources[StringPool.ReadPackedString(1291)];
             rootGrid.Background = new SolidColorBrush(Colors.Black);
             if (AppSettings2.particles == 0 && particleField != null)
             {
@@ -466,17 +464,17 @@ text.Add(sr.ReadLine());
                 menuTree = new MenuTree();
             }
             List<MenuTile> l = menuTree.GetAllItems();
-            int dmax = 0;
+            int depth = 0;
             if (boardView !=null)
             {
                 boardView.Pause = true;
                 if (selectedCategory != null && selectedGroup != null && selectedGroup.Length > 0 && selectedCategory.Length > 0)
                 {
                     l = menuTree.LoadChildItems(selectedCategory, selectedGroup);
-                    dmax = 2;
+                    depth = 2;
                 }
             }
-            ShowLevelSelector(dmax, l, selectedLevel);
+            ShowLevelSelector(depth, l, selectedLevel);
         }
         /// <summary>
         /// 游戏开始
@@ -532,7 +530,7 @@ boardView.Pause = false;
             rootGrid.Children.Remove(tileMenu);
             tileMenu = null;
         }
-        void smsg_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        void message_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             RemoveMessage();
             switch (restart)
@@ -560,7 +558,7 @@ boardView.Pause = false;
                 boardView.RefreshLayout();
             }
         }
-        private void SetColProps(PageOrientation o)
+        private void ApplyOrientation(PageOrientation o)
         {
             switch (o)
             {
@@ -591,7 +589,7 @@ boardView.Pause = false;
         {
             Dispatcher.BeginInvoke(() =>
             {
-                SetColProps(e.Orientation);
+                ApplyOrientation(e.Orientation);
 
                 if (boardView != null && zoomLevel == 0)
                 {
@@ -676,7 +674,7 @@ boardView.Pause = false;
             {
                 mainPage.tileMenu.AddTile(mainPage.selectorItems[i]);
             }
-            mainPage.tileMenu.TilePanel.Loaded += new RoutedEventHandler(mainPage.lb_Loaded);
+            mainPage.tileMenu.TilePanel.Loaded += new RoutedEventHandler(mainPage.tilePanel_Loaded);
             mainPage.tileMenu.TileTapped += new TileMenu.TileTappedHandler(mainPage.OnTileTapped);
                 }
            );
@@ -706,10 +704,10 @@ boardView.Pause = false;
             {
                 for (int i = 0; i < items.Count; i++)
                 {
-                    MenuTile c4 = selectorItems[i];
-                    if (c4.Label == selected)
+                    MenuTile tile = selectorItems[i];
+                    if (tile.Label == selected)
                     {
-                        selectedTile = c4;
+                        selectedTile = tile;
                     }
                 }
             }
@@ -729,7 +727,7 @@ boardView.Pause = false;
                 loadingBar.Visibility = System.Windows.Visibility.Collapsed;
             }
         }
-        private void lb_Loaded(object sender, RoutedEventArgs e)
+        private void tilePanel_Loaded(object sender, RoutedEventArgs e)
         {
             int x = 1;
             try
@@ -748,7 +746,7 @@ boardView.Pause = false;
             }
             HideApplicationBar();
         }
-        void new_Click(object sender, EventArgs e)
+        void levels_Click(object sender, EventArgs e)
         {
             OpenLevelSelector();
         }
@@ -756,7 +754,7 @@ boardView.Pause = false;
         {
             NavigationService.Navigate(new Uri("/About.xaml", UriKind.Relative));
         }
-        void question_Click(object sender, EventArgs e)
+        void help_Click(object sender, EventArgs e)
         {
             if (currentPuzzle != null)
             {
@@ -771,7 +769,7 @@ boardView.Pause = false;
                 currentPuzzle.Undo();
             }
         }
-        void zoom_Click(object sender, EventArgs e)
+        void zoomIn_Click(object sender, EventArgs e)
         {
             if (zoomLevel < 5)
             {
@@ -788,7 +786,7 @@ boardView.Pause = false;
                 boardScroll.UpdateLayout();
             }
         }
-        void zoomm_Click(object sender, EventArgs e)
+        void zoomOut_Click(object sender, EventArgs e)
         {
             if (zoomLevel > 1 && boardGrid.Height > boardScroll.ActualHeight && boardGrid.Width > boardScroll.ActualWidth)
             {
@@ -999,28 +997,28 @@ boardView.Pause = false;
         }
         private void BuildApplicationBar()
         {
-            bool _bb = false;
-            bool _gg = false;
-            bool _firstload = true;
+            bool wasVisible = false;
+            bool wasMenuEnabled = false;
+            bool firstLoad = true;
             if (ApplicationBar != null)
             {
                 ApplicationBar.MenuItems.Clear();
                 ApplicationBar.Buttons.Clear();
-                _bb = ApplicationBar.IsVisible;
-                _gg = ApplicationBar.IsMenuEnabled;
-                _firstload = false;
+                wasVisible = ApplicationBar.IsVisible;
+                wasMenuEnabled = ApplicationBar.IsMenuEnabled;
+                firstLoad = false;
             }
             else
             {
                 ApplicationBar = new ApplicationBar();
             }
-            ApplicationBar.IsVisible = _bb;
-            ApplicationBar.IsMenuEnabled = _gg;
+            ApplicationBar.IsVisible = wasVisible;
+            ApplicationBar.IsMenuEnabled = wasMenuEnabled;
             ApplicationBar.Opacity = 0.2;
             ApplicationBar.BackgroundColor = Color.FromArgb(255, 0, 0, 0);
             ApplicationBar.ForegroundColor = Color.FromArgb(255, 255, 255, 255);
             levelsButton = new ApplicationBarIconButton(new Uri("/Icons/appbar.home.rest.png", UriKind.Relative));
-            levelsButton.Click += new EventHandler(new_Click);
+            levelsButton.Click += new EventHandler(levels_Click);
             levelsButton.Text = AppResources.LEVELS;
             restartButton = new ApplicationBarIconButton(new Uri("/Icons/appbar.sync.rest.png", UriKind.Relative));
             restartButton.Click += new EventHandler(restart_Click);
@@ -1029,7 +1027,7 @@ boardView.Pause = false;
             undoButton.Click += new EventHandler(undo_Click);
             undoButton.Text = AppResources.UNDO;
             helpButton = new ApplicationBarIconButton(new Uri("/Icons/appbar.question.rest.png", UriKind.Relative));
-            helpButton.Click += new EventHandler(question_Click);
+            helpButton.Click += new EventHandler(help_Click);
             helpButton.Text = AppResources.HELP;
             randomMenuItem = new ApplicationBarMenuItem();
             randomMenuItem.Text = AppResources.RANDOM;
@@ -1053,7 +1051,7 @@ boardView.Pause = false;
             }
             else
             {
-                if(!_firstload)
+                if(!firstLoad)
                 {
                     ShowApplicationBar();
                 }
