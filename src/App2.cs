@@ -2,7 +2,7 @@ namespace App
 {
     public sealed class App2 : System.Windows.Application
     {
-        public static ImageCache Host;
+        public static ImageCache Images;
 
         private bool phoneApplicationInitialized;
         private bool contentLoaded;
@@ -15,8 +15,8 @@ namespace App
             InitializeComponent();
             InitializePhoneApplication();
 
-            Host = new ImageCache();
-            Host.GetImage(StringPool.ReadPackedString(326));
+            Images = new ImageCache();
+            Images.GetImage(StringPool.ReadPackedString(326));
         }
 
         public Microsoft.Phone.Controls.PhoneApplicationFrame RootFrame

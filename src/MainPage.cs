@@ -29,8 +29,8 @@ namespace App
 
             IsolatedStorageExtensions.GetValue<int>(IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(544), 5);
 
-            ApplicationBar.BackgroundColor = Color.FromArgb((byte) 255, (byte) 0, (byte) 0, (byte) 0);
-            ApplicationBar.ForegroundColor = Color.FromArgb((byte) 255, (byte) 255, (byte) 255, (byte) 255);
+            ApplicationBar.BackgroundColor = Color.FromArgb(255, 0, 0, 0);
+            ApplicationBar.ForegroundColor = Color.FromArgb(255, 255, 255, 255);
 
             AppInfoText.Text = System.String.Format(StringPool.ReadPackedString(555), AppResources.PRGNAME, AppResources.Letter, AppState.LaunchCount, AppState.ErrorCount, AppState.RetryCount, StringPool.ReadPackedString(606));
         }

@@ -343,7 +343,7 @@ namespace App
             img = new Image();
             img.HorizontalAlignment = HorizontalAlignment.Center;
             img.VerticalAlignment = VerticalAlignment.Center;
-            img.Source = App2.Host.LoadImage("Assets/monkey_normal.png");
+            img.Source = App2.Images.LoadImage("Assets/monkey_normal.png");
             Children.Add(img);
         }
 

@@ -56,12 +56,12 @@ namespace App
 
         public double Left
         {
-            get { return (double)GetLeft(this); }
+            get { return GetLeft(this); }
             set { SetLeft(this, value); }
         }
         public double Top
         {
-            get { return (double)GetTop(this); }
+            get { return GetTop(this); }
             set { SetTop(this, value); }
         }
         public double CurrentWidth

@@ -36,7 +36,7 @@ namespace App
         {
             while (this.particles.Count < this.count)
             {
-                double size = (double)RandomBetween(2.00, 14.00);
+                double size = RandomBetween(2.00, 14.00);
                 Byte red = (byte)RandomBetween(minChannel, 255);
                 Byte green = (byte)RandomBetween(minChannel, 255);
                 Byte blue = (byte)RandomBetween(minChannel, 255);

@@ -55,9 +55,9 @@ namespace App {
         public System.Windows.Media.ImageSource Icon {
             get {
                 if (IsLocked) {
-                    return App2.Host.LoadImage(StringPool.ReadPackedString(3168));
+                    return App2.Images.LoadImage(StringPool.ReadPackedString(3168));
                 } else {
-                    return App2.Host.LoadImage(StringPool.ReadPackedString(2088));
+                    return App2.Images.LoadImage(StringPool.ReadPackedString(2088));
                 }
             }
         }

@@ -39,7 +39,7 @@ namespace App {
             TilePanel.UseLayoutRounding = true;
             TilePanel.Margin = new Thickness(0, 0, 0, 0);
             TilePanel.Visibility = System.Windows.Visibility.Visible;
-            this.SizeChanged += new SizeChangedEventHandler(MyMenu_SizeChanged);
+            this.SizeChanged += new SizeChangedEventHandler(TileMenu_SizeChanged);
         }
         public event TileTappedHandler TileTapped;
         public void ScrollToItem(int i) {
@@ -68,12 +68,12 @@ namespace App {
                 }
             }
         }
-        public void Resize(double wW, double wH) {
-            this.Width = wW;
-            this.Height = wH;
+        public void Resize(double width, double height) {
+            this.Width = width;
+            this.Height = height;
         }
         public delegate void TileTappedHandler(object sender, TileTappedArgs e);
-        void MyMenu_SizeChanged(object sender, SizeChangedEventArgs e) {
+        void TileMenu_SizeChanged(object sender, SizeChangedEventArgs e) {
             Scroller.Width = this.Width;
             Scroller.Height = this.Height;
         }
