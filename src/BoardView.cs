@@ -15,10 +15,10 @@ namespace App
 
 		private LevelResult source;
 
-		public CellTappedEventArgs(int val, LevelResult cell)
+		public CellTappedEventArgs(int state, LevelResult source)
 		{
-			this.State = val;
-			this.Source = cell;
+			this.State = state;
+			this.Source = source;
 		}
 
 		public int State

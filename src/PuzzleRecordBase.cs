@@ -28,7 +28,7 @@ namespace App
         public int ExtraCount;
         public int HeightLimit;
         public int RowCount;
-        public int CellLength;
+        public int ColumnCount;
         public bool IsEnabled;
         public string NextLevel;
         public int Level;
@@ -51,7 +51,7 @@ namespace App
         {
             // start init values, these can be overwritten by Load:
             RowCount = 0;// set num cols and rows to 0
-            CellLength = 0;
+            ColumnCount = 0;
             HeightLimit = 0;
             PersistedValue = IsolatedStorageExtensions.GetValue(IsolatedStorageSettings.ApplicationSettings, StringPool.ReadPackedString(1983), 1);
             NextLevel = "";
@@ -171,9 +171,9 @@ namespace App
         {
             return RowCount;
         }
-        public virtual int GetCellLength()
+        public virtual int GetColumnCount()
         {
-            return CellLength;
+            return ColumnCount;
         }
         public virtual int GetGridDigit(int row, int column)
         {
@@ -369,7 +369,7 @@ namespace App
                 return 0; // wrong row size
             }
             RowCount = GridRows.Count;
-            CellLength = length;
+            ColumnCount = length;
             return 1;
         }
     }

@@ -332,7 +332,7 @@ namespace App
                 record = source as DefaultPuzzleRecord;
                 Reset();
                 RowCount = record.GetRowCount();
-                ColumnCount = record.GetCellLength();
+                ColumnCount = record.GetColumnCount();
                 cells = new ProgressSpinner[RowCount, ColumnCount];
                 Name = source.GetName();
                 Title = source.GetCultureLine();
